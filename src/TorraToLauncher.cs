@@ -41,8 +41,8 @@ internal static class TorraToLauncher
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
             string exeName = Path.GetFileName(Process.GetCurrentProcess().MainModule.FileName);
 
-            // GetFiles gives no ordering guarantee, so which remaining exe starts first can vary.
-            string[] candidates = Directory.GetFiles(baseDir, "*.exe");
+            // Only the main program is started; other executables in the folder are left alone.
+            string[] candidates = Directory.GetFiles(baseDir, "TorraToEdu.exe");
             foreach (string exe in candidates)
             {
                 string name = Path.GetFileName(exe);

@@ -18,8 +18,8 @@ ok "job 2: direct start with no schtasks" test $rc = 0 -a -f "$d/app/TorraToEdu.
 setup; cp stubs/TorraToEdu.exe "$d/app"; rm -r "$d/stubs/tasks"; launch "$d/stubs"
 ok "job 2: direct start when schtasks has no task" test $rc = 0 -a -f "$d/app/TorraToEdu.log"
 
-setup; cp stubs/TorraToEdu.exe "$d/app/unins000.exe"; launch "$d/none"
-ok "nothing to start: exit 1, uninstaller and launcher skipped" test $rc = 1 -a ! -f "$d/app/TorraToEdu.log"
+setup; cp stubs/TorraToEdu.exe "$d/app/unins000.exe"; cp stubs/TorraToEdu.exe "$d/app/Helper.exe"; launch "$d/none"
+ok "no main program: exit 1, uninstaller, helper and launcher skipped" test $rc = 1 -a ! -f "$d/app/TorraToEdu.log"
 
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]
