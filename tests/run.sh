@@ -1,10 +1,10 @@
 #!/bin/sh
 # Builds the launcher, then runs it once a case as an installed copy in a scratch folder.
-cd "$(dirname "$0")/.." && dotnet build src -o build -v q -nologo >/dev/null || exit 1
 pass=0 fail=0 root=$(mktemp -d)
 trap 'rm -rf "$root"' EXIT
+cd "$(dirname "$0")/.." && dotnet build src -o "$root/build" -v q -nologo >/dev/null || exit 1
 # A scratch folder: the launcher in app/ (apphost renamed as on Windows), a copy of stubs/ beside it.
-setup() { d=$(mktemp -d -p "$root"); cp -r build "$d/app"; mv "$d/app/TorraToLauncher" "$d/app/TorraToLauncher.exe"; cp -r stubs "$d/stubs"; }
+setup() { d=$(mktemp -d -p "$root"); cp -r "$root/build" "$d/app"; mv "$d/app/TorraToLauncher" "$d/app/TorraToLauncher.exe"; cp -r stubs "$d/stubs"; }
 # Runs the launcher with $1 first on PATH, then gives what it started a second to record its start.
 launch() { PATH="$1:$PATH" "$d/app/TorraToLauncher.exe"; rc=$?; sleep 1; }
 ok() { n=$1; shift; if "$@"; then pass=$((pass+1)); else fail=$((fail+1)); echo "FAIL: $n"; fi; }
